@@ -68,6 +68,7 @@ unsafe internal class Module
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void DeleteArray(void* p0);
     
+    [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int _DllMainCRTStartup(void* p0, uint p1, void* p2);
@@ -146,6 +147,22 @@ unsafe internal class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern uint strlen(sbyte* p0);
+    
+    /// <summary>
+    /// Starts the native half: process attach (reason 1) for this assembly's module.
+    /// </summary>
+    public unsafe static int __crt_dll_initialize()
+    {
+        return (Module._DllMainCRTStartup(System.Runtime.InteropServices.Marshal.GetHINSTANCE(typeof(Module).Module).ToPointer(), 1u, null));
+    }
+    
+    /// <summary>
+    /// Stops the native half: process detach (reason 0).
+    /// </summary>
+    public unsafe static int __crt_dll_terminate()
+    {
+        return (Module._DllMainCRTStartup(System.Runtime.InteropServices.Marshal.GetHINSTANCE(typeof(Module).Module).ToPointer(), 0u, null));
+    }
     
     /// <summary>
     /// Always returns code page 3 for string conversions.
