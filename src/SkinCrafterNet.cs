@@ -85,10 +85,12 @@ unsafe internal class Module
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* @new(uint p0);
 
+    [System.Runtime.InteropServices.DllImport("user32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern uint GetSysColor(int p0);
 
+    [System.Runtime.InteropServices.DllImport("user32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int SendMessageA(HWND__* p0, uint p1, uint p2, int p3);
