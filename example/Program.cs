@@ -86,6 +86,24 @@ static unsafe class Program
         Console.WriteLine("MIsWindowFrame: " + Module.MIsWindowFrame(Hwnd(form)));
         form.Close();
 
+        void* head = null;
+        void* safe = Module.AllocateSafeBuffer((ATL._ATL_SAFE_ALLOCA_IMPL.f*)&head, 100);
+        Console.WriteLine("AllocateSafeBuffer: {0}, list head is its header: {1}", safe != null ? "allocated" : "null", head == (byte*)safe - 8);
+        Module.free(head);
+        void* temp = null;
+        Module.AllocateHeapBuffer((ATL.h*)&temp, 64);
+        Console.WriteLine("AllocateHeapBuffer: " + (temp != null ? "allocated" : "null"));
+        Module.FreeTempBuffer((ATL.h*)&temp);
+        Console.WriteLine("FreeTempBuffer: freed");
+        try
+        {
+            Module.ThrowHResult(unchecked((int)0x80004005));
+        }
+        catch (Exception exception)
+        {
+            Console.WriteLine("ThrowHResult: {0} with HResult 0x{1:X8}", exception.GetType().FullName, exception.HResult);
+        }
+
         Console.WriteLine("Terminate: " + SkinCrafter.Terminate());
     }
 }

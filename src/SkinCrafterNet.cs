@@ -1,9 +1,11 @@
 unsafe internal class Module
 {
+    [System.Runtime.InteropServices.DllImport("msvcrt")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void* malloc(uint p0);
     
+    [System.Runtime.InteropServices.DllImport("msvcrt")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void free(void* p0);
@@ -40,14 +42,17 @@ unsafe internal class Module
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern int WideCharToMultiByte(uint p0, uint p1, ushort* p2, int p3, sbyte* p4, int p5, sbyte* p6, int* p7);
 
+    [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public static extern void AfxThrowOleException(int p0);
     
+    [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void AfxThrowMemoryException();
     
+    [System.Runtime.InteropServices.DllImport("kernel32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
     public unsafe static extern void InitializeCriticalSection(_RTL_CRITICAL_SECTION* p0);
@@ -219,7 +224,7 @@ unsafe internal class Module
     
     /// <summary>
     /// Allocates nRequestedSize plus an 8-byte header and pushes the block onto the manager's list.
-    /// The first int of the header stores the previous head. For example, a request for 100 bytes
+    /// The header's first pointer stores the previous head. For example, a request for 100 bytes
     /// mallocs 108 and returns the block address plus 8. Returns null on allocation failure, and
     /// the list is unchanged in that case.
     /// </summary>
@@ -230,18 +235,19 @@ unsafe internal class Module
         {
             return (null);
         }
-        *(int*)node = *(int*)manager;
-        *(int*)manager = (int)node;
+        *(void**)node = *(void**)manager;
+        *(void**)manager = node;
         return (void*)((byte*)node + 8);
     }
     
     /// <summary>
-    /// The buffer's first int points to its data. When it points to the inline storage 4 bytes
-    /// further on, nothing was heap-allocated, and freeing it would corrupt the heap.
+    /// The buffer's first pointer points to its data. When it points to the inline storage just
+    /// past that pointer (4 bytes further on in a 32-bit process, 8 in a 64-bit one), nothing was
+    /// heap-allocated, and freeing it would corrupt the heap.
     /// </summary>
     public unsafe static void FreeTempBuffer(ATL.h* buffer)
     {
-        if (!(*(int*)buffer == (int)((byte*)buffer + 4)))
+        if (!(*(byte**)buffer == (byte*)buffer + sizeof(void*)))
         {
             Module.FreeHeapBuffer(buffer);
         }
@@ -250,7 +256,7 @@ unsafe internal class Module
     
     public unsafe static void FreeHeapBuffer(ATL.h* buffer)
     {
-        Module.free((void*)*(int*)buffer);
+        Module.free(*(void**)buffer);
         return;
     }
     
@@ -264,7 +270,7 @@ unsafe internal class Module
         {
             Module.ThrowHResult(-2147024882);
         }
-        *(int*)buffer = (int)data;
+        *(sbyte**)buffer = data;
         return;
     }
     
