@@ -33,32 +33,11 @@ public class SCLOGFONT
     }
 
     /// <summary>
-    /// Copies every field into the native LOGFONTW. The face name is cut to 31 characters and
-    /// NUL-terminated.
+    /// Copies every field into the native LOGFONTW, which has this class's layout. The face name
+    /// is cut to 31 characters and NUL-terminated.
     /// </summary>
     public unsafe void GetLogFontW(tagLOGFONTW* plf)
     {
-        plf->lfHeight = lfHeight;
-        plf->lfWidth = lfWidth;
-        plf->lfEscapement = lfEscapement;
-        plf->lfOrientation = lfOrientation;
-        plf->lfWeight = lfWeight;
-        plf->lfItalic = lfItalic;
-        plf->lfUnderline = lfUnderline;
-        plf->lfStrikeOut = lfStrikeOut;
-        plf->lfCharSet = lfCharSet;
-        plf->lfOutPrecision = lfOutPrecision;
-        plf->lfClipPrecision = lfClipPrecision;
-        plf->lfQuality = lfQuality;
-        plf->lfPitchAndFamily = lfPitchAndFamily;
-        int length = 0;
-        if (lfFaceName != null)
-        {
-            for (; length < lfFaceName.Length && length < 31; length++)
-            {
-                plf->lfFaceName[length] = lfFaceName[length];
-            }
-        }
-        plf->lfFaceName[length] = 0;
+        System.Runtime.InteropServices.Marshal.StructureToPtr(this, new System.IntPtr(plf), false);
     }
 }
