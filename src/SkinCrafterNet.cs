@@ -486,6 +486,7 @@ unsafe internal class Module
                         break;
                 }
                 graphics.DrawImage(image, destination, source, System.Drawing.GraphicsUnit.Pixel);
+                graphics.Dispose();
                 return (1);
             }
         }
