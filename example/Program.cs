@@ -87,13 +87,13 @@ static unsafe class Program
         form.Close();
 
         void* head = null;
-        void* safe = Module.AllocateSafeBuffer((ATL._ATL_SAFE_ALLOCA_IMPL.f*)&head, 100);
+        void* safe = Module.AllocateSafeBuffer((ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager*)&head, 100);
         Console.WriteLine("AllocateSafeBuffer: {0}, list head is its header: {1}", safe != null ? "allocated" : "null", head == (byte*)safe - 8);
         Module.free(head);
         void* temp = null;
-        Module.AllocateHeapBuffer((ATL.h*)&temp, 64);
+        Module.AllocateHeapBuffer((ATL.CTempBuffer*)&temp, 64);
         Console.WriteLine("AllocateHeapBuffer: " + (temp != null ? "allocated" : "null"));
-        Module.FreeTempBuffer((ATL.h*)&temp);
+        Module.FreeTempBuffer((ATL.CTempBuffer*)&temp);
         Console.WriteLine("FreeTempBuffer: freed");
         try
         {

@@ -64,15 +64,15 @@ namespace ATL
     {
     }
 
-    public struct i
+    public struct CComBSTR
     {
     }
 
-    public struct av
+    public struct CStringT
     {
     }
 
-    public struct h
+    public struct CTempBuffer
     {
     }
 
@@ -83,7 +83,7 @@ namespace ATL
 
     namespace _ATL_SAFE_ALLOCA_IMPL
     {
-        public struct f
+        public struct CAtlSafeAllocBufferManager
         {
             public struct CAtlSafeAllocBufferNode
             {

@@ -118,20 +118,20 @@ unsafe internal class Module
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern ATL.i* ConstructBstr(ATL.i* p0, ushort* p1);
+    public unsafe static extern ATL.CComBSTR* ConstructBstr(ATL.CComBSTR* p0, ushort* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Runtime.CompilerServices.SpecialName()]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern ATL.av* ConstructString(ATL.av* p0, ATL.IAtlStringMgr* p1);
+    public unsafe static extern ATL.CStringT* ConstructString(ATL.CStringT* p0, ATL.IAtlStringMgr* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern void DestroyBstr(ATL.i* p0);
+    public unsafe static extern void DestroyBstr(ATL.CComBSTR* p0);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern sbyte* GetStringData(ATL.av* p0);
+    public unsafe static extern sbyte* GetStringData(ATL.CStringT* p0);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
@@ -140,12 +140,12 @@ unsafe internal class Module
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Runtime.CompilerServices.SpecialName()]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern ATL.i* AssignBstr(ATL.i* p0, sbyte* p1);
+    public unsafe static extern ATL.CComBSTR* AssignBstr(ATL.CComBSTR* p0, sbyte* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Runtime.CompilerServices.SpecialName()]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern ATL.i* AssignBstr(ATL.i* p0, ATL.i* p1);
+    public unsafe static extern ATL.CComBSTR* AssignBstr(ATL.CComBSTR* p0, ATL.CComBSTR* p1);
 
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
@@ -228,9 +228,9 @@ unsafe internal class Module
     /// mallocs 108 and returns the block address plus 8. Returns null on allocation failure, and
     /// the list is unchanged in that case.
     /// </summary>
-    public unsafe static void* AllocateSafeBuffer(ATL._ATL_SAFE_ALLOCA_IMPL.f* manager, uint nRequestedSize)
+    public unsafe static void* AllocateSafeBuffer(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager* manager, uint nRequestedSize)
     {
-        ATL._ATL_SAFE_ALLOCA_IMPL.f.CAtlSafeAllocBufferNode* node = (ATL._ATL_SAFE_ALLOCA_IMPL.f.CAtlSafeAllocBufferNode*)Module.malloc(nRequestedSize + 8u);
+        ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode* node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode*)Module.malloc(nRequestedSize + 8u);
         if (node == null)
         {
             return (null);
@@ -245,7 +245,7 @@ unsafe internal class Module
     /// past that pointer (4 bytes further on in a 32-bit process, 8 in a 64-bit one), nothing was
     /// heap-allocated, and freeing it would corrupt the heap.
     /// </summary>
-    public unsafe static void FreeTempBuffer(ATL.h* buffer)
+    public unsafe static void FreeTempBuffer(ATL.CTempBuffer* buffer)
     {
         if (!(*(byte**)buffer == (byte*)buffer + sizeof(void*)))
         {
@@ -254,7 +254,7 @@ unsafe internal class Module
         return;
     }
     
-    public unsafe static void FreeHeapBuffer(ATL.h* buffer)
+    public unsafe static void FreeHeapBuffer(ATL.CTempBuffer* buffer)
     {
         Module.free(*(void**)buffer);
         return;
@@ -263,7 +263,7 @@ unsafe internal class Module
     /// <summary>
     /// Throws through ThrowHResult when malloc fails, so the stored pointer is never null.
     /// </summary>
-    public unsafe static void AllocateHeapBuffer(ATL.h* buffer, uint nBytes)
+    public unsafe static void AllocateHeapBuffer(ATL.CTempBuffer* buffer, uint nBytes)
     {
         sbyte* data = (sbyte*)Module.malloc(nBytes);
         if (data == null)

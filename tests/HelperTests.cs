@@ -9,7 +9,7 @@ public unsafe class HelperTests
     public void SafeBuffersChainOntoTheManagersList()
     {
         void* head = null;
-        ATL._ATL_SAFE_ALLOCA_IMPL.f* manager = (ATL._ATL_SAFE_ALLOCA_IMPL.f*)&head;
+        ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager* manager = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager*)&head;
         byte* first = (byte*)Module.AllocateSafeBuffer(manager, 100);
         byte* second = (byte*)Module.AllocateSafeBuffer(manager, 100);
         Assert.True(head == second - 8);
@@ -25,7 +25,7 @@ public unsafe class HelperTests
         void*[] buffer = new void*[2];
         fixed (void** start = buffer)
         {
-            ATL.h* temp = (ATL.h*)start;
+            ATL.CTempBuffer* temp = (ATL.CTempBuffer*)start;
             Module.AllocateHeapBuffer(temp, 200);
             void* data = *start;
             Assert.True(data != null && data != start + 1);
