@@ -202,7 +202,7 @@ unsafe internal class Module
         int result = 0;
         try
         {
-            Module.InitializeCriticalSection((_RTL_CRITICAL_SECTION*)section);
+            Module.InitializeCriticalSection(&section->m_sec);
         }
         catch
         {
@@ -237,7 +237,7 @@ unsafe internal class Module
         }
         *(void**)node = *(void**)manager;
         *(void**)manager = node;
-        return (void*)((byte*)node + 8);
+        return (byte*)node + 8;
     }
     
     /// <summary>
@@ -283,12 +283,12 @@ unsafe internal class Module
         System.Windows.Forms.Control control;
         System.IntPtr itemHandle;
         System.IntPtr treeHandle;
-        treeHandle = new System.IntPtr((void*)hwnd);
+        treeHandle = new System.IntPtr(hwnd);
         control = System.Windows.Forms.Control.FromHandle(treeHandle);
         if (control != null)
         {
             System.Windows.Forms.TreeView treeView = (System.Windows.Forms.TreeView)control;
-            itemHandle = new System.IntPtr((void*)hItem);
+            itemHandle = new System.IntPtr(hItem);
             return (System.Windows.Forms.TreeNode.FromHandle(treeView, itemHandle));
         }
         return (null);
@@ -346,7 +346,7 @@ unsafe internal class Module
         System.Windows.Forms.Form form;
         System.Windows.Forms.MainMenu menu;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hwnd);
+        handle = new System.IntPtr(hwnd);
         System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(handle);
         if (control != null)
         {
@@ -385,7 +385,7 @@ unsafe internal class Module
         System.Windows.Forms.Control scrollBar;
         System.IntPtr formHandle;
         System.IntPtr scrollBarHandle;
-        scrollBarHandle = new System.IntPtr((void*)HSBwnd);
+        scrollBarHandle = new System.IntPtr(HSBwnd);
         scrollBar = System.Windows.Forms.Control.FromHandle(scrollBarHandle);
         if (scrollBar != null)
         {
@@ -393,7 +393,7 @@ unsafe internal class Module
         }
         else
         {
-            formHandle = new System.IntPtr((void*)hFormWnd);
+            formHandle = new System.IntPtr(hFormWnd);
             scrollable = (System.Windows.Forms.ScrollableControl)System.Windows.Forms.Control.FromHandle(formHandle);
             if (scrollable != null)
             {
@@ -420,7 +420,7 @@ unsafe internal class Module
         System.Windows.Forms.ScrollableControl scrollable;
         System.IntPtr formHandle;
         System.IntPtr scrollBarHandle;
-        scrollBarHandle = new System.IntPtr((void*)HSBwnd);
+        scrollBarHandle = new System.IntPtr(HSBwnd);
         control = System.Windows.Forms.Control.FromHandle(scrollBarHandle);
         if (control != null)
         {
@@ -428,7 +428,7 @@ unsafe internal class Module
         }
         else
         {
-            formHandle = new System.IntPtr((void*)hFormWnd);
+            formHandle = new System.IntPtr(hFormWnd);
             control = System.Windows.Forms.Control.FromHandle(formHandle);
             scrollable = (System.Windows.Forms.ScrollableControl)control;
             if (scrollable != null)
@@ -458,14 +458,14 @@ unsafe internal class Module
         System.Drawing.Image image;
         System.IntPtr dcHandle;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hWnd);
+        handle = new System.IntPtr(hWnd);
         pictureBox = System.Windows.Forms.Control.FromHandle(handle) as System.Windows.Forms.PictureBox;
         if ((pictureBox != null))
         {
             image = pictureBox.Image;
             if (image != null)
             {
-                dcHandle = new System.IntPtr((void*)hDC);
+                dcHandle = new System.IntPtr(hDC);
                 System.Drawing.Graphics graphics = System.Drawing.Graphics.FromHdc(dcHandle);
                 System.Drawing.Rectangle source = new System.Drawing.Rectangle(0, 0, image.Width, image.Height);
                 System.Drawing.Rectangle destination = source;
@@ -501,7 +501,7 @@ unsafe internal class Module
     {
         uint style = 8192u;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)HBtnWnd);
+        handle = new System.IntPtr(HBtnWnd);
         System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(handle);
         if (control != null)
         {
@@ -553,7 +553,7 @@ unsafe internal class Module
         }
         System.Drawing.Color itemColor;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hWndLV);
+        handle = new System.IntPtr(hWndLV);
         System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(handle);
         listView = (System.Windows.Forms.ListView)control;
         // Only the upper bound of iItem is checked, so callers must pass a non-negative index.
@@ -604,7 +604,7 @@ unsafe internal class Module
     {
         System.Windows.Forms.ListView listView;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hWndLV);
+        handle = new System.IntPtr(hWndLV);
         System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(handle);
         listView = (System.Windows.Forms.ListView)control;
         if (((listView != null) 
@@ -624,7 +624,7 @@ unsafe internal class Module
         System.Windows.Forms.ListView listView;
         SCLOGFONT logFont;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hwnd);
+        handle = new System.IntPtr(hwnd);
         System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(handle);
         listView = (System.Windows.Forms.ListView)control;
         if (((listView != null) 
@@ -648,7 +648,7 @@ unsafe internal class Module
     {
         System.Windows.Forms.Control control;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hWndCheck);
+        handle = new System.IntPtr(hWndCheck);
         control = System.Windows.Forms.Control.FromHandle(handle);
         if ((control == null))
         {
@@ -664,7 +664,7 @@ unsafe internal class Module
     {
         System.Windows.Forms.Control control;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hWndRadio);
+        handle = new System.IntPtr(hWndRadio);
         control = System.Windows.Forms.Control.FromHandle(handle);
         if ((control == null))
         {
@@ -682,7 +682,7 @@ unsafe internal class Module
         System.Windows.Forms.Form form;
         System.Windows.Forms.Control control;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hwnd);
+        handle = new System.IntPtr(hwnd);
         control = System.Windows.Forms.Control.FromHandle(handle);
         if ((control != null))
         {
@@ -706,7 +706,7 @@ unsafe internal class Module
         System.Windows.Forms.StatusBarPanel panel;
         System.Windows.Forms.Control control;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)Hwnd);
+        handle = new System.IntPtr(Hwnd);
         control = System.Windows.Forms.Control.FromHandle(handle);
         if ((control != null))
         {
@@ -741,7 +741,7 @@ unsafe internal class Module
     public unsafe static int MIsDotNetControl(HWND__* Hwnd)
     {
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)Hwnd);
+        handle = new System.IntPtr(Hwnd);
         int result;
         if ((System.Windows.Forms.Control.FromHandle(handle) == null))
         {
@@ -763,7 +763,7 @@ unsafe internal class Module
         System.Windows.Forms.Form form;
         System.Windows.Forms.Control control;
         System.IntPtr handle;
-        handle = new System.IntPtr((void*)hwnd);
+        handle = new System.IntPtr(hwnd);
         control = System.Windows.Forms.Control.FromHandle(handle);
         if ((control != null))
         {
