@@ -206,18 +206,16 @@ unsafe internal class Module
         }
         catch
         {
-            int hr;
             // Only this exception code maps to the memory HRESULT. Any other failure is reported
             // as the generic code.
             if (-1073741801 != System.Runtime.InteropServices.Marshal.GetExceptionCode())
             {
-                hr = -2147467259;
+                result = -2147467259;
             }
             else
             {
-                hr = -2147024882;
+                result = -2147024882;
             }
-            result = hr;
         }
         return (result);
     }
