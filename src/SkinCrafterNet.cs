@@ -3,12 +3,12 @@ unsafe internal class Module
     [System.Runtime.InteropServices.DllImport("msvcrt")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern void* malloc(uint p0);
+    public unsafe static extern void* malloc(uint size);
     
     [System.Runtime.InteropServices.DllImport("msvcrt")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern void free(void* p0);
+    public unsafe static extern void free(void* memory);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
@@ -45,7 +45,7 @@ unsafe internal class Module
     [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public static extern void AfxThrowOleException(int p0);
+    public static extern void AfxThrowOleException(int hr);
     
     [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
@@ -55,7 +55,7 @@ unsafe internal class Module
     [System.Runtime.InteropServices.DllImport("kernel32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern void InitializeCriticalSection(_RTL_CRITICAL_SECTION* p0);
+    public unsafe static extern void InitializeCriticalSection(_RTL_CRITICAL_SECTION* section);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
@@ -76,7 +76,7 @@ unsafe internal class Module
     [System.Runtime.InteropServices.DllImport("SCSkin")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern int _DllMainCRTStartup(void* p0, uint p1, void* p2);
+    public unsafe static extern int _DllMainCRTStartup(void* instance, uint reason, void* reserved);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
@@ -93,12 +93,12 @@ unsafe internal class Module
     [System.Runtime.InteropServices.DllImport("user32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern uint GetSysColor(int p0);
+    public unsafe static extern uint GetSysColor(int index);
 
     [System.Runtime.InteropServices.DllImport("user32")]
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
-    public unsafe static extern int SendMessageA(HWND__* p0, uint p1, uint p2, int p3);
+    public unsafe static extern int SendMessageA(HWND__* window, uint message, uint wParam, int lParam);
     
     [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Unmanaged | System.Runtime.CompilerServices.MethodImplOptions.PreserveSig)]
     [System.Security.SuppressUnmanagedCodeSecurity()]
