@@ -777,8 +777,7 @@ unsafe internal class Module
 }
 namespace NorbeRel
 {
-    public class SkinCrafter :
-        object
+    public class SkinCrafter
     {
         private unsafe CSCSkin* scSkin;
         
